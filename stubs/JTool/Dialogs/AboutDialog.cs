@@ -10,7 +10,7 @@ public static class AboutDialog
     {
         // 程序名与版本取自入口程序集
         var name = Assembly.GetEntryAssembly()?.GetName();
-        var text = description is null ? $"{name?.Name} {name?.Version}" : $"{name?.Name} {name?.Version}\n\n{description}";
-        MessageBox.Show(owner, $"{text}\n\n{url}", $"About {name?.Name}", MessageBoxButton.OK, MessageBoxImage.Information);
+        var text = description is null ? url : $"{description}\n\n{url}";
+        MessageBox.Show(owner, $"{name?.Name} {name?.Version}\n\n{text}", $"About {name?.Name}", MessageBoxButton.OK, MessageBoxImage.Information);
     }
 }
