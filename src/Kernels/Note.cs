@@ -33,7 +33,7 @@ public class Note
     /// PitchNotes: [-3, +3]
     /// </summary>
     public int? MidiNote =>
-        I2M[BaseNote] is int i ? i + ((PitchNotes + 5) * 12) + (Sharp ? 1 : 0) : (int?)null;
+        I2M[BaseNote] is int i ? i + ((PitchNotes + 5) * 12) + (Sharp ? 1 : 0) : null;
 
     public List<Note> ConnectedNodes { get; } = [];
 

@@ -41,8 +41,7 @@ public class BeepPlayer : IPlayer
                 var note = _track.Notes[i];
 
                 NotePlayed?.Invoke(this, new(i, note));
-                var s = note.Name;
-                PcSpeaker.Beep(Enum.Parse<PcSpeakerPitch>(s[^1] == '#' ? note.Name.Replace("#", "Sharp") : note.Name), (int)(note.Beats * bms));
+                PcSpeaker.Beep(Enum.Parse<PcSpeakerPitch>(note.Name[^1] == '#' ? note.Name.Replace("#", "Sharp") : note.Name), (int)(note.Beats * bms));
             }
 
             // 任务结束后清除本次的令牌

@@ -47,7 +47,7 @@ public class MidiPlayer : IPlayer
 
         // 写入乐器消息，乐谱没有说明就使用默认
         events.Add(new ProgramChangeEvent((SevenBitNumber)(byte)(track.Instrument ?? DefaultInstrument))
-        { Channel = (FourBitNumber)(byte)0, DeltaTime = 0 });
+        { Channel = (FourBitNumber)0, DeltaTime = 0 });
 
         // 顺序放置每个音符，对不发声的音符（休止符）需要延长前置音符时间
         long offset = 0;
@@ -97,7 +97,7 @@ public class MidiPlayer : IPlayer
         _player = _midi.GetPlayback(_device);
         _player.NotesPlaybackStarted += Player_NotesPlaybackStarted;
         _player.Finished += Player_Finished;
-        _player?.Start();
+        _player.Start();
     }
 
     public void Stop()
