@@ -22,7 +22,7 @@ public class Note
 
     public double Beats =>
         ((BeatMarks > 0 ? BeatMarks + 1 : HalfMarks > 0 ? 1.0 / Math.Pow(2, HalfMarks) : 1)
-        * (DotMark ? 1.5 : 1.0)) + ConnectedNodes.Sum(n => n.Beats);
+        * (DotMark ? 1.5 : 1.0)) + ConnectedNotes.Sum(n => n.Beats);
 
     /// <summary>
     /// 音高参照：
@@ -35,7 +35,7 @@ public class Note
     public int? MidiNote =>
         I2M[BaseNote] is int i ? i + ((PitchNotes + 5) * 12) + (Sharp ? 1 : 0) : null;
 
-    public List<Note> ConnectedNodes { get; } = [];
+    public List<Note> ConnectedNotes { get; } = [];
 
     public override string ToString() => $"{Name}, {Beats}; N={BaseNote}, P={PitchNotes}, #={Sharp}; B={BeatMarks}, H={HalfMarks}, .={DotMark}";
 }

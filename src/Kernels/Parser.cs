@@ -11,7 +11,7 @@ internal static class Parser
         ERR_INV_SYM = "Invalid symbol",
 
         // Note 相关错误 (内部控制 - 停顿小横线)
-        ERR_NO_NODE = "There should be a Music Note ('0' or '1'-'7')",
+        ERR_NO_NOTE = "There should be a Music Note ('0' or '1'-'7')",
 
         // Note 相关错误 (变调符)
         ERR_PAUSE = "Cannot adjust pitch of pause note",
@@ -135,7 +135,7 @@ internal static class Parser
                 // 确保两者音高一致
                 if (last.Name != current.Name) throw NoteParsingException.Create(s, connect, ERR_CONN_PITCH);
 
-                last.ConnectedNodes.Add(current);
+                last.ConnectedNotes.Add(current);
                 connect = -1;
             }
 
@@ -165,7 +165,7 @@ internal static class Parser
 
                 // 升半音
                 case '#':
-                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NODE);
+                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NOTE);
                     if (current.BaseNote == 0) throw NoteParsingException.Create(s, i, ERR_PAUSE);
                     if (current.BeatMarks != 0 || current.HalfMarks != 0 || current.DotMark)
                         throw NoteParsingException.Create(s, i, ERR_PITCH_POS);
@@ -180,7 +180,7 @@ internal static class Parser
 
                 // 升至高音
                 case '^':
-                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NODE);
+                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NOTE);
                     if (current.BaseNote == 0) throw NoteParsingException.Create(s, i, ERR_PAUSE);
                     if (current.BeatMarks != 0 || current.HalfMarks != 0 || current.DotMark)
                         throw NoteParsingException.Create(s, i, ERR_PITCH_POS);
@@ -192,7 +192,7 @@ internal static class Parser
 
                 // 降至低音
                 case 'v':
-                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NODE);
+                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NOTE);
                     if (current.BaseNote == 0) throw NoteParsingException.Create(s, i, ERR_PAUSE);
                     if (current.BeatMarks != 0 || current.HalfMarks != 0 || current.DotMark)
                         throw NoteParsingException.Create(s, i, ERR_PITCH_POS);
@@ -204,7 +204,7 @@ internal static class Parser
 
                 // 降半音
                 case 'b':
-                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NODE);
+                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NOTE);
                     if (current.BaseNote == 0) throw NoteParsingException.Create(s, i, ERR_PAUSE);
                     if (current.BeatMarks != 0 || current.HalfMarks != 0 || current.DotMark)
                         throw NoteParsingException.Create(s, i, ERR_PITCH_POS);
@@ -223,7 +223,7 @@ internal static class Parser
 
                 // 缩短一半时值
                 case '_':
-                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NODE);
+                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NOTE);
                     if (current.BeatMarks != 0) throw NoteParsingException.Create(s, i, ERR_LEN_CON);
                     if (current.DotMark) throw NoteParsingException.Create(s, i, ERR_EXT_POS);
                     current.HalfMarks++;
@@ -231,7 +231,7 @@ internal static class Parser
 
                 // 增长本体时值
                 case '-':
-                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NODE);
+                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NOTE);
                     if (current.HalfMarks != 0) throw NoteParsingException.Create(s, i, ERR_LEN_CON);
                     if (current.DotMark) throw NoteParsingException.Create(s, i, ERR_EXT_POS);
                     current.BeatMarks++;
@@ -239,7 +239,7 @@ internal static class Parser
 
                 // 增长右侧一半时值
                 case '.':
-                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NODE);
+                    if (current is null) throw NoteParsingException.Create(s, i, ERR_NO_NOTE);
                     if (current.DotMark) throw NoteParsingException.Create(s, i, ERR_EXT_DUP);
                     current.DotMark = true;
                     break;
@@ -250,7 +250,7 @@ internal static class Parser
 
                 // 连音符号
                 case '~':
-                    if (current is null || i == 0) throw NoteParsingException.Create(s, i, ERR_NO_NODE);
+                    if (current is null || i == 0) throw NoteParsingException.Create(s, i, ERR_NO_NOTE);
                     if (s[i - 1] == '~') throw NoteParsingException.Create(s, i, ERR_CONN_DUP);
                     FinishCurrentNote(); connect = i;
                     break;
