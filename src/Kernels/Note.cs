@@ -11,14 +11,14 @@ public class Note
 
     public int BaseNote { get; set; }
 
-    public int PitchNotes { get; set; }
+    public int PitchMarks { get; set; }
     public bool Sharp { get; set; }
 
     public int BeatMarks { get; set; }
     public int HalfMarks { get; set; }
     public bool DotMark { get; set; }
 
-    public string Name => BaseNote == 0 ? "Pause" : $"{I2N[BaseNote]}{PitchNotes + 4}{(Sharp ? "#" : string.Empty)}";
+    public string Name => BaseNote == 0 ? "Pause" : $"{I2N[BaseNote]}{PitchMarks + 4}{(Sharp ? "#" : string.Empty)}";
 
     public double Beats =>
         ((BeatMarks > 0 ? BeatMarks + 1 : HalfMarks > 0 ? 1.0 / Math.Pow(2, HalfMarks) : 1)
@@ -27,15 +27,15 @@ public class Note
     /// <summary>
     /// 音高参照：
     /// MIDI C4 = 60，但本项目中的 Note(4) = MIDI 60。
-    /// 因此将乐谱音高(PitchNotes)平移 +1 八度
+    /// 因此将乐谱音高(PitchMarks)平移 +1 八度
     /// <br/>
     /// Base: C D E F G A B, MIDI: 60 62 64 65 67 69 71
-    /// PitchNotes: [-3, +3]
+    /// PitchMarks: [-3, +3]
     /// </summary>
     public int? MidiNote =>
-        I2M[BaseNote] is int i ? i + ((PitchNotes + 5) * 12) + (Sharp ? 1 : 0) : null;
+        I2M[BaseNote] is int i ? i + ((PitchMarks + 5) * 12) + (Sharp ? 1 : 0) : null;
 
     public List<Note> ConnectedNotes { get; } = [];
 
-    public override string ToString() => $"{Name}, {Beats}; N={BaseNote}, P={PitchNotes}, #={Sharp}; B={BeatMarks}, H={HalfMarks}, .={DotMark}";
+    public override string ToString() => $"{Name}, {Beats}; N={BaseNote}, P={PitchMarks}, #={Sharp}; B={BeatMarks}, H={HalfMarks}, .={DotMark}";
 }

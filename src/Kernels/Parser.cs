@@ -185,9 +185,9 @@ internal static class Parser
                     if (current.BeatMarks != 0 || current.HalfMarks != 0 || current.DotMark)
                         throw NoteParsingException.Create(s, i, ERR_PITCH_POS);
 
-                    if (current.PitchNotes < 0) throw NoteParsingException.Create(s, i, ERR_PITCH_CON);
-                    if (current.PitchNotes >= 3) throw NoteParsingException.Create(s, i, ERR_PITCH_OUT);
-                    current.PitchNotes++;
+                    if (current.PitchMarks < 0) throw NoteParsingException.Create(s, i, ERR_PITCH_CON);
+                    if (current.PitchMarks >= 3) throw NoteParsingException.Create(s, i, ERR_PITCH_OUT);
+                    current.PitchMarks++;
                     break;
 
                 // 降至低音
@@ -197,9 +197,9 @@ internal static class Parser
                     if (current.BeatMarks != 0 || current.HalfMarks != 0 || current.DotMark)
                         throw NoteParsingException.Create(s, i, ERR_PITCH_POS);
 
-                    if (current.PitchNotes > 0) throw NoteParsingException.Create(s, i, ERR_PITCH_CON);
-                    if (current.PitchNotes <= -3) throw NoteParsingException.Create(s, i, ERR_PITCH_OUT);
-                    current.PitchNotes--;
+                    if (current.PitchMarks > 0) throw NoteParsingException.Create(s, i, ERR_PITCH_CON);
+                    if (current.PitchMarks <= -3) throw NoteParsingException.Create(s, i, ERR_PITCH_OUT);
+                    current.PitchMarks--;
                     break;
 
                 // 降半音
@@ -213,7 +213,7 @@ internal static class Parser
 
                     // 降半音为直接操作本体，然后附加升半音符号
                     current.BaseNote--;
-                    if (current.BaseNote < 1) { current.BaseNote = 7; current.PitchNotes--; }
+                    if (current.BaseNote < 1) { current.BaseNote = 7; current.PitchMarks--; }
                     current.Sharp = true;
                     break;
 
